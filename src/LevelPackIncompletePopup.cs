@@ -13,7 +13,7 @@ public class LevelPackIncompletePopup : MonoBehaviour {
 		ShowPackIncompletePopup += ShowPopup;
 	}
 	
-	private void Destroy() {
+	private void OnDestroy() {
 		ShowPackIncompletePopup -= ShowPopup;
 	}
 	

@@ -17,7 +17,7 @@ public class ShowAddGoodOfPassLevel : MonoBehaviour {
 		ShowAddGoldOf += ShowAddGold;
 	}
 	
-	private void Destroy() {
+	private void OnDestroy() {
 		ShowAddGoldOf -= ShowAddGold;
 	}
 	

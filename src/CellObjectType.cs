@@ -1,0 +1,10 @@
+public enum CellObjectType
+{
+	EmptyCell,
+	DirectionalBlock,
+	FireWallDispenser,
+	LeapDispenser,
+	TractorWallDispenser,
+	SoilDispensed,
+	LeapDispensed,
+}
