@@ -12,6 +12,7 @@ public class Session
 {
 	public const float FrameTime = 1f / 30f;
 	const float SettleTime = 1f;
+	const float SwipeSettleTime = 0.2f;
 
 	public Session(string dataFolder, SystemLanguage language, RuntimePlatform platform)
 	{
@@ -144,7 +145,8 @@ public class Session
 	}
 
 	/// <summary>
-	/// A touch from the cell's place that moves 60 pixels in the direction over four frames.
+	/// A touch from the cell's place that moves 60 pixels in the direction over four frames; a failed swipe's
+	/// replay is still on the board just after.
 	/// </summary>
 	string Swipe(int x, int y, CellDirection direction)
 	{
@@ -162,7 +164,7 @@ public class Session
 		}
 		Host.Touch(start + step * 4f, false);
 		Host.Step(FrameTime);
-		Wait(SettleTime);
+		Wait(SwipeSettleTime);
 		return "";
 	}
 

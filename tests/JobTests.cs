@@ -1,0 +1,197 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// One test a job of the game, played through the start the way the commands do.
+/// </summary>
+public class JobTests
+{
+	[Fact]
+	public void StartUpLoadsTheScenesFillsTheCacheAndOpensTheTitle()
+	{
+		Session game = Play.Start();
+		Assert.Equal(MenuManager.Screens.TitleScreen, MenuManager.CurrentScreen);
+		Assert.Equal(1f, ObjectCache.Instance.GetPercentComplete());
+		Assert.Null(Object.FindObjectOfType(typeof(Preloader)));
+		Assert.Contains("Letter: S", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void TitleSwipeLaysTheLettersFadesTheButtonsAndOpensThePacks()
+	{
+		Session game = Play.Start();
+		game.Do("wait 4");
+		Assert.Contains("hand: swipe 0 0 Down", game.Show());
+		UILabel title = GameObject.Find("Title").GetComponent<UILabel>();
+		game.Do("swipe 0 0 Down");
+		game.Do("wait 1");
+		Assert.Equal(0f, title.alpha);
+		Assert.Equal(MenuManager.Screens.LevelPacks, MenuManager.CurrentScreen);
+		Assert.Contains("BannerTitle: Level Packs", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void ResumeGoesToTheNextIncompleteLevel()
+	{
+		string folder = Play.NewFolder();
+		Session game = Play.AtPacks(folder: folder);
+		Play.OpenWelcomeLevel(game, 1);
+		Play.Solve(game, 0);
+		game = Play.Start(folder: folder);
+		game.Do("tap Resume");
+		game.Do("wait 2");
+		Assert.Equal(MenuManager.Screens.Game, MenuManager.CurrentScreen);
+		Assert.Equal(1, LevelSequenceController.controller.CurrentLevelIndex);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void PacksShowNameDescriptionAndLockAndAPaidPackIsLocked()
+	{
+		Session game = Play.AtPacks();
+		string screen = game.Show();
+		Assert.Contains("PackName: Welcome", screen);
+		Assert.Contains("PackDescription: 12 puzzles", screen);
+		Assert.Contains("PackDescription: Unavailable", screen);
+		Assert.Equal(4, Host.LiveObjects().Count(go => go.GetComponent<MenuButtonLevelPack>() != null));
+		game.Do("tap 01PackButton");
+		Assert.Equal(MenuManager.Screens.LevelPacks, MenuManager.CurrentScreen);
+		Assert.Empty(Host.exceptions);
+	}
+}
+
+public class PlayJobTests
+{
+	[Fact]
+	public void SwipesLayStacksAWrongOneReplaysItsPathAndTheLastCompletesTheLevel()
+	{
+		Session game = Play.AtWelcomeLevel(5);
+		game.Do("swipe 0 0 Right");
+		Assert.Contains("board:\n  *o\n  .1\n", game.Show());
+		game.Do("swipe 1 1 Up");
+		Assert.Contains("board:\n  *x\n  .1\n", game.Show());
+		game.Do("swipe 1 1 Left");
+		game.Do("wait 1");
+		Assert.True(UserData.HasCompletedLevel(1005));
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void UndoTakesTheLastMoveBackAndTheBackKeyThenLeavesForTheMenu()
+	{
+		Session game = Play.AtWelcomeLevel(5);
+		game.Do("swipe 0 0 Right");
+		game.Do("tap Undo");
+		Assert.Contains("board:\n  1.\n  .1\n", game.Show());
+		game.Do("swipe 0 0 Right");
+		game.Do("key Escape");
+		Assert.Contains("board:\n  1.\n  .1\n", game.Show());
+		game.Do("wait 1");
+		game.Do("key Escape");
+		Assert.Equal(MenuManager.Screens.LevelSelect, MenuManager.CurrentScreen);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void RestartsBySliderAndButtonAndTheThirdOffersTheSkip()
+	{
+		Session game = Play.AtWelcomeLevel(5, SystemLanguage.ChineseSimplified);
+		game.Do("swipe 0 0 Right");
+		string[] knob = game.Do("where SliderKnob").Split(' ');
+		game.Do("down " + knob[0] + " " + knob[1]);
+		foreach (int x in new[] { 300, 380, 460, 520 })
+		{
+			game.Do("move " + x + " " + knob[1]);
+		}
+		game.Do("up");
+		game.Do("wait 1");
+		Assert.Contains("board:\n  1.\n  .1\n", game.Show());
+		for (int attempt = 2; attempt <= 3; attempt++)
+		{
+			game.Do("swipe 0 0 Right");
+			game.Do("tap RestartButton");
+		}
+		string screen = game.Show();
+		Assert.Contains("board:\n  1.\n  .1\n", screen);
+		Assert.Contains("NoticeText: Stuck? You can skip this level.", screen);
+		Assert.Contains("NoticeSkip", screen);
+		Assert.Empty(Host.exceptions);
+	}
+}
+
+public class LevelFlowJobTests
+{
+	[Fact]
+	public void FinishingTheFirstPackEarnsGoldReturnsToItsLevelsAndOffersUnlockAll()
+	{
+		Session game = Play.AtWelcomeLevel(12, SystemLanguage.Chinese);
+		Assert.Equal(110, UserResourceData.instance.GoldAmount);
+		Assert.Contains("GoldPopupText: + 10", game.Show());
+		Play.Solve(game, 11);
+		Assert.Equal(MenuManager.Screens.LevelSelect, MenuManager.CurrentScreen);
+		Assert.True(LevelSequenceController.controller.CurrentLevelSequence.completedLastLevelThisSession);
+		game.Do("key Escape");
+		Assert.Contains("AlertMessage: Unlock every pack now?", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void BackFromALevelOpensItsPacksLevelListWithTheLevelOutlined()
+	{
+		Session game = Play.AtPacks();
+		Play.OpenWelcomeLevel(game, 1);
+		game.Do("tap BackButton");
+		Assert.Equal(MenuManager.Screens.LevelSelect, MenuManager.CurrentScreen);
+		Assert.True(GameObject.Find("Level01").GetComponent<LevelSelectButton>().outline.enabled);
+		Assert.Null(Board.board.Data);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void AWelcomeLevelsTextHintFadesInThenOut()
+	{
+		Session game = Play.AtPacks();
+		Play.OpenWelcomeLevel(game, 1);
+		Assert.Contains("TextHint: Swipe the stack to lay its blocks.", game.Show());
+		game.Do("wait 6");
+		Assert.DoesNotContain("TextHint:", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+}
+
+public class GoldJobTests
+{
+	[Fact]
+	public void HintStepsAreBoughtWithGoldAndWithoutItANoticeShows()
+	{
+		Session game = Play.AtWelcomeLevel(11, SystemLanguage.ChineseSimplified);
+		Assert.Equal(100, UserResourceData.instance.GoldAmount);
+		game.Do("tap HintButton");
+		Assert.Equal(0, UserResourceData.instance.GoldAmount);
+		LevelHintDisplay[] steps = LevelHintsManager.instance.GetComponentsInChildren<LevelHintDisplay>();
+		Assert.Single(steps);
+		Assert.Equal("1", steps[0].stepTextMesh.text);
+		Assert.Equal(Board.board.GetCellPosition(1, 0), steps[0].transform.position);
+		game.Do("tap HintButton");
+		Assert.Contains("NoticeText: You need more gold for a hint.", game.Show());
+		Assert.Single(LevelHintsManager.instance.GetComponentsInChildren<LevelHintDisplay>());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void GoldIsShownAndKeptBetweenRuns()
+	{
+		string folder = Play.NewFolder();
+		Session game = Play.AtPacks(folder: folder);
+		Play.OpenWelcomeLevel(game, 1);
+		Play.Solve(game, 0);
+		Assert.Contains("Gold: 10", game.Show());
+		game = Play.Start(folder: folder);
+		Assert.Equal(10, UserResourceData.instance.GoldAmount);
+		Assert.Contains("gold: 10", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+}
