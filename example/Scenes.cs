@@ -233,7 +233,7 @@ public static class Scenes
 		transitionObject.AddComponent<HideIfCurrentLevelCompleted>().sprite = Sprite(transitionCamera, "NewLevelBadge");
 		GameObject particles = Make("StarParticles", transitionCamera);
 		particles.AddComponent<ParticleSystem>().Play();
-		particles.AddComponent<KillParticlesAfterTime>().killAfterSeconds = 2f;
+		particles.AddComponent<KillParticlesAfterTime>().killAfterSeconds = 1f;
 		Make("TransitionsManager").AddComponent<TransitionsManager>().levelTransition = transition;
 
 		manager.gameHud = GameHud(shopConfig);

@@ -124,6 +124,9 @@ public class Session
 			foreach (MonoBehaviour receiver in target.GetComponents<MonoBehaviour>())
 			{
 				Host.Send(receiver, "OnPress", false);
+			}
+			foreach (MonoBehaviour receiver in target.GetComponents<MonoBehaviour>())
+			{
 				Host.Send(receiver, "OnClick");
 			}
 			Host.Step(FrameTime);

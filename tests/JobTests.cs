@@ -195,3 +195,133 @@ public class GoldJobTests
 		Assert.Empty(Host.exceptions);
 	}
 }
+
+public class StoreJobTests
+{
+	[Fact]
+	public void TheShopPaysThroughEgameAndGoesBackToTheLevel()
+	{
+		Session game = Play.AtPacks();
+		Play.OpenWelcomeLevel(game, 1);
+		game.Do("tap AddGold");
+		string shop = game.Show();
+		Assert.Contains("ItemName: 500 Gold", shop);
+		Assert.DoesNotContain("ItemName: Skip Level", shop);
+		game.Do("tap 00ShopItem");
+		Assert.Contains("billing: egame Buy 1 100 Gold: not paid", game.Show());
+		Assert.Equal(0, UserResourceData.instance.GoldAmount);
+		Android.EgamePayManager.answerPaid = true;
+		game.Do("tap 00ShopItem");
+		Assert.Equal(100, UserResourceData.instance.GoldAmount);
+		Assert.Contains("AlertMessage: Your purchase succeeded.", game.Show());
+		game.Do("key Escape");
+		game.Do("wait 2");
+		Assert.Equal(MenuManager.Screens.Game, MenuManager.CurrentScreen);
+		Assert.Equal(0, LevelSequenceController.controller.CurrentLevelIndex);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void SkippingALevelIsConfirmedPaidAndCountsItCompleted()
+	{
+		Session game = Play.AtPacks();
+		Play.OpenWelcomeLevel(game, 1);
+		game.Do("tap SkipButton");
+		Assert.Contains("AlertMessage: Skip this level?", game.Show());
+		game.Do("tap AlertOK");
+		Assert.Contains("billing: egame Buy 4 Skip Level: not paid", game.Show());
+		Assert.False(UserData.HasCompletedLevel(1001));
+		Android.EgamePayManager.answerPaid = true;
+		game.Do("tap SkipButton");
+		game.Do("tap AlertOK");
+		game.Do("wait 2");
+		Assert.True(UserData.HasCompletedLevel(1001));
+		Assert.Equal(1, LevelSequenceController.controller.CurrentLevelIndex);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void UnlockAllIsNotOfferedAtFullPriceAndARefundedOneOffersItsDialog()
+	{
+		Session game = Play.AtPacks();
+		Assert.Equal(0, UnlockAllButton.PriceTier());
+		Assert.Null(GameObject.Find("UnlockAll(Clone)"));
+		StoreKit.GetInstance().MarkHasPurchasedProduct(UnlockAllButton.UNLOCK_ALL_SKU_PREFIX + "0");
+		Store.AppStore.MarkRefunded(UnlockAllButton.UNLOCK_ALL_SKU_PREFIX + "0");
+		LevelPacksScreen packs = Object.FindObjectOfType(typeof(LevelPacksScreen)) as LevelPacksScreen;
+		UnlockAllButton button = Object.Instantiate(packs.unlockAllButtonPrefab) as UnlockAllButton;
+		button.levelPacksScreen = packs;
+		game.Do("tap UnlockAll");
+		Assert.Contains("AlertTitle: Purchase cancelled", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+}
+
+public class DeviceJobTests
+{
+	[Fact]
+	public void MuteMenuSoundsAndMusic()
+	{
+		Session game = Play.Start();
+		Assert.Contains("played: music intro", game.Show());
+		game.Do("tap MuteButton");
+		game.Show();
+		Assert.False(Mute.AreSoundsEnabled());
+		Assert.True(GameObject.Find("MuteButton").GetComponent<MuteButton>().muted.activeSelf);
+		game.Do("swipe 0 0 Down");
+		game.Do("wait 1");
+		game.Do("tap 00PackButton");
+		Assert.DoesNotContain("played", game.Show());
+		game.Do("tap MuteButton");
+		game.Do("tap Level01");
+		Assert.Contains("press, release, click", game.Show());
+		Assert.Equal("welcome music", GameObject.Find("PackMusic").GetComponent<AudioSource>().clip.name);
+		game.Do("wait 2");
+		Assert.False(GameObject.Find("MuteButton").GetComponent<Collider>().enabled);
+		game.Do("wait 20");
+		Assert.Contains("played: music loop", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void LinksOpenThroughTheDeviceOrAlert()
+	{
+		Session game = Play.Start();
+		game.Do("tap FacebookButton");
+		game.Do("tap MoreGamesButton");
+		game.Do("tap EgameMoreGames");
+		string title = game.Show();
+		Assert.Contains("opened: http://www.facebook.com/pages/ExampleGamePage/000000000000000?v=wall, http://moregames.example/", title);
+		Assert.Contains("egame ShowMoreGame", title);
+		Host.internetReachable = false;
+		game.Do("tap FacebookButton");
+		Assert.Contains("AlertTitle: No connection", game.Show());
+		game.Do("tap AlertOK");
+		Host.internetReachable = true;
+		game.Do("swipe 0 0 Down");
+		game.Do("wait 1");
+		Play.OpenWelcomeLevel(game, 1);
+		game.Do("tap PuzzleLinkButton");
+		Assert.Contains("AlertTitle: Coming soon", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void LabelsAreLocalisedAndChineseObjectsShowOnlyInChinese()
+	{
+		Session game = Play.Start();
+		game.Do("wait 0.1");
+		string title = game.Show();
+		Assert.Contains("Title: Puzzle Game", title);
+		Assert.Contains("About: Version 1.0.1", title);
+		Assert.True(GameObject.Find("FacebookButton") != null);
+		Assert.Null(GameObject.Find("ChinaLogo"));
+		Assert.Equal(new Vector3(0f, 320f, 0f), GameObject.Find("Title").transform.localPosition);
+		game = Play.Start(SystemLanguage.Chinese);
+		game.Do("wait 0.1");
+		Assert.Null(GameObject.Find("FacebookButton"));
+		Assert.True(GameObject.Find("ChinaLogo") != null);
+		Assert.Equal(new Vector3(0.8f, 0.8f, 1f), GameObject.Find("Title").transform.localScale);
+		Assert.Empty(Host.exceptions);
+	}
+}
