@@ -47,20 +47,6 @@ public class JobTests
 		Assert.Equal(1, LevelSequenceController.controller.CurrentLevelIndex);
 		Assert.Empty(Host.exceptions);
 	}
-
-	[Fact]
-	public void PacksShowNameDescriptionAndLockAndAPaidPackIsLocked()
-	{
-		Session game = Play.AtPacks();
-		string screen = game.Show();
-		Assert.Contains("PackName: Welcome", screen);
-		Assert.Contains("PackDescription: 12 puzzles", screen);
-		Assert.Contains("PackDescription: Unavailable", screen);
-		Assert.Equal(4, Host.LiveObjects().Count(go => go.GetComponent<MenuButtonLevelPack>() != null));
-		game.Do("tap 01PackButton");
-		Assert.Equal(MenuManager.Screens.LevelPacks, MenuManager.CurrentScreen);
-		Assert.Empty(Host.exceptions);
-	}
 }
 
 public class PlayJobTests
@@ -322,6 +308,177 @@ public class DeviceJobTests
 		Assert.Null(GameObject.Find("FacebookButton"));
 		Assert.True(GameObject.Find("ChinaLogo") != null);
 		Assert.Equal(new Vector3(0.8f, 0.8f, 1f), GameObject.Find("Title").transform.localScale);
+		Assert.Empty(Host.exceptions);
+	}
+}
+
+public class ScreenJobTests
+{
+	[Fact]
+	public void PacksShowTheirBadgeAndLockAndKeepTheirScrollAcrossVisits()
+	{
+		Session game = Play.AtPacks();
+		string packs = game.Show();
+		Assert.Contains("PackName: Welcome", packs);
+		Assert.Contains("PackDescription: 12 puzzles", packs);
+		Assert.Contains("PackDescription: Unavailable", packs);
+		MenuButtonLevelPack welcome = GameObject.Find("00PackButton(Clone)").GetComponent<MenuButtonLevelPack>();
+		Assert.True(Part(welcome, "Purchased(Clone)").enabled);
+		Assert.False(Part(welcome, "Locked(Clone)").enabled);
+		Assert.False(Part(welcome, "Tick(Clone)").enabled);
+		Assert.Equal(welcome.GetSpriteColor(), Part(welcome, "Purchased(Clone)").color);
+		Assert.True(Part(GameObject.Find("01PackButton(Clone)").GetComponent<MenuButtonLevelPack>(), "Locked(Clone)").enabled);
+		GameObject panel = (Object.FindObjectOfType(typeof(UIDraggablePanel)) as UIDraggablePanel).gameObject;
+		game.Do("down 320 500");
+		game.Do("move 320 540");
+		game.Do("move 320 600");
+		game.Do("up");
+		Vector3 scrolled = panel.transform.position;
+		Assert.NotEqual(0f, scrolled.y);
+		game.Do("tap 00PackButton");
+		game.Do("key Escape");
+		Assert.Equal(scrolled, (Object.FindObjectOfType(typeof(UIDraggablePanel)) as UIDraggablePanel).transform.position);
+		Assert.Empty(Host.exceptions);
+	}
+
+	static UISprite Part(MenuButtonLevelPack pack, string name)
+	{
+		return pack.GetComponentsInChildren<UISprite>().First(sprite => sprite.name == name);
+	}
+
+	[Fact]
+	public void BundlesShowAmongThePacksWhenTheStoreSellsThem()
+	{
+		Session game = Play.Start();
+		Store.AppStore.AddProduct("com.nordalia.puzzleretreat.valuebundle1", "$4.99", "USD");
+		PromoBundles.MarkNeedToShowBundle("com.nordalia.puzzleretreat.valuebundle1");
+		game.Do("swipe 0 0 Down");
+		game.Do("wait 3");
+		string screen = game.Show();
+		Assert.Contains("BundleName: Value Bundle", screen);
+		Assert.Contains("BundlePrice: $4.99", screen);
+		BundleDisplayButton bundle = Object.FindObjectOfType(typeof(BundleDisplayButton)) as BundleDisplayButton;
+		Assert.Equal(3, bundle.levelPackContainer.transform.childCount);
+		Assert.True(bundle.firstAppearParticles.isPlaying);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void LevelTilesShowTheirBoardLockAndDifficultyAndOpenThroughTheLoadingTransition()
+	{
+		Session game = Play.AtPacks();
+		game.Do("tap 00PackButton");
+		LevelSelectButton first = GameObject.Find("Level01").GetComponent<LevelSelectButton>();
+		LevelSelectButton second = GameObject.Find("Level02").GetComponent<LevelSelectButton>();
+		Assert.NotNull(first.icon.material.mainTexture);
+		Assert.Equal("Easy", first.difficulty.spriteName);
+		Assert.False(first.IsLevelLocked());
+		Assert.True(second.IsLevelLocked());
+		Assert.True(second.lockSprite.enabled);
+		game.Do("tap Level02");
+		Assert.Contains("AlertMessage: Complete the previous level first.", game.Show());
+		game.Do("tap AlertOK");
+		game.Do("tap Level01");
+		Assert.Contains("LoadingLabel: Loading...", game.Show());
+		game.Do("wait 2");
+		Assert.Equal(MenuManager.Screens.Game, MenuManager.CurrentScreen);
+		Assert.DoesNotContain("LoadingLabel", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+}
+
+public class DisplayJobTests
+{
+	[Fact]
+	public void LayoutHelpersPlaceLabelsAndDropWhatTheScreenOrPlatformCannotShow()
+	{
+		Host.screenWidth = 560;
+		try
+		{
+			Session game = Play.Start(platform: RuntimePlatform.IPhonePlayer);
+			Assert.Null(GameObject.Find("Motif"));
+			Assert.Null(GameObject.Find("MoreGamesButton"));
+			Assert.Equal(0f, GameObject.Find("FacebookButton").transform.localPosition.x);
+			Assert.Equal(819.2f, GameObject.Find("Notice").transform.localScale.x, 2);
+			game.Do("swipe 0 0 Down");
+			game.Do("wait 1");
+			game.Do("tap ShopButton");
+			Transform title = GameObject.Find("InfoTitle").transform, line = GameObject.Find("InfoLine").transform;
+			Assert.Equal(title.localPosition.y - 1f - 4f, line.localPosition.y);
+			Assert.Null(line.GetComponent<PixelPerfectLabel>());
+			Assert.True(GameObject.Find("InfoEgame") != null);
+			Assert.Empty(Host.exceptions);
+		}
+		finally
+		{
+			Host.screenWidth = 640;
+		}
+	}
+
+	[Fact]
+	public void NoticesTimeOutAndPopupsHideRevealAndStartHidden()
+	{
+		Session game = Play.AtPacks(SystemLanguage.ChineseSimplified);
+		Play.OpenWelcomeLevel(game, 1);
+		Assert.DoesNotContain("HelpText", game.Show());
+		game.Do("tap HelpButton");
+		Assert.Contains("HelpText", game.Show());
+		game.Do("tap HelpButton");
+		Assert.DoesNotContain("HelpText", game.Show());
+		game.Do("tap HintButton");
+		string notice = game.Show();
+		Assert.Contains("NoticeText: You need more gold for a hint.", notice);
+		Assert.Contains("NoticeAddGold", notice);
+		Assert.DoesNotContain("NoticeSkip", notice);
+		game.Do("wait 5");
+		Assert.DoesNotContain("NoticeText", game.Show());
+
+		game = Play.AtPacks(SystemLanguage.Chinese);
+		Play.OpenWelcomeLevel(game, 1);
+		Play.Solve(game, 0);
+		Assert.Contains("GoldPopupText: + 10", game.Show());
+		game.Do("tap BackButton");
+		Assert.DoesNotContain("GoldPopupText", game.Show());
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void OverlaysFadeOnPressSpritesHoverAndEffectsEnd()
+	{
+		Session game = Play.Start();
+		Vector3 cloud = GameObject.Find("Cloud").transform.localPosition;
+		Assert.True(GameObject.Find("Sparkle") != null);
+		game.Do("wait 3");
+		Assert.NotEqual(cloud, GameObject.Find("Cloud").transform.localPosition);
+		Assert.Null(GameObject.Find("Sparkle"));
+		game.Do("swipe 0 0 Down");
+		game.Do("wait 1");
+		GameObject shop = GameObject.Find("ShopButton");
+		shop.SendMessage("OnPress", true);
+		game.Do("wait 0.1");
+		Assert.Equal(0.3f, shop.GetComponent<OnClickFadeOverlay>().overlay.alpha);
+		shop.SendMessage("OnPress", false);
+		game.Do("wait 0.2");
+		Assert.Equal(0f, shop.GetComponent<OnClickFadeOverlay>().overlay.alpha);
+		Play.OpenWelcomeLevel(game, 1);
+		Transform transition = GameObject.Find("LevelTransition").GetComponent<LevelTransition>().levelTransitionCamera.transform;
+		ParticleSystem particles = Enumerable.Range(0, transition.childCount).Select(transition.GetChild).First(t => t.name == "StarParticles").GetComponent<ParticleSystem>();
+		Assert.True(particles.isPlaying);
+		Play.Solve(game, 0);
+		Assert.False(particles.isPlaying);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void ResetClearsTheProgressOfSeenLevels()
+	{
+		Session game = Play.AtPacks();
+		Play.OpenWelcomeLevel(game, 1);
+		Play.Solve(game, 0);
+		Assert.True(UserData.HasCompletedLevel(1001));
+		GameObject.Find("ResetGameProgress").SendMessage("Reset");
+		Assert.False(UserData.HasCompletedLevel(1001));
+		Assert.Equal(0, UserData.GetLastLevelIdEntered());
 		Assert.Empty(Host.exceptions);
 	}
 }

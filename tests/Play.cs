@@ -25,6 +25,13 @@ public static class Play
 		return new Session(folder ?? NewFolder(), language, platform);
 	}
 
+	/// <summary>A new run with nothing loaded, for the rules that need only PlayerPrefs and Resources.</summary>
+	public static void Fresh(string folder = null)
+	{
+		Host.log = TextWriter.Null;
+		Host.Reset(folder ?? NewFolder(), SystemLanguage.English, RuntimePlatform.Android);
+	}
+
 	public static string NewFolder()
 	{
 		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
