@@ -201,7 +201,7 @@ public static class Scenes
 		manager.banner = banner;
 		manager.titleScreenPrefab = TitleScreen(sequences);
 		manager.levelPacksPrefab = LevelPacksScreen(sequences, colors, shopConfig);
-		manager.levelSelectPrefab = LevelSelectScreen(colors);
+		manager.levelSelectPrefab = MenuScreen("LevelSelect", MenuObject.Type.LevelSelect, colors);
 		manager.shopPrefab = ShopScreen(shopConfig);
 		GameObject tilePrefab = Prefab("LevelTile");
 		manager.levelSelectButtonPrefab = Tile(tilePrefab, colors);
@@ -373,15 +373,8 @@ public static class Scenes
 
 	static GameObject LevelPacksScreen(MenuLevelSequences sequences, LevelSequenceColors colors, TextAsset shopConfig)
 	{
-		GameObject screen = Prefab("LevelPacks");
-		MenuObject menu = screen.AddComponent<MenuObject>();
-		menu.type = MenuObject.Type.LevelPacks;
-		menu.requiresBanner = true;
-		menu.sequenceColors = colors;
-		GameObject panel = Make("Panel", screen);
-		panel.AddComponent<UIDraggablePanel>();
-		GameObject container = Make("Container", panel);
-		container.AddComponent<UITable>();
+		GameObject screen = MenuScreen("LevelPacks", MenuObject.Type.LevelPacks, colors);
+		GameObject container = screen.GetComponentInChildren<UITable>().gameObject;
 		Button("ShopButton", screen, 200f, 400f, "{Shop}").AddComponent<GotoShopButton>();
 
 		LevelPacksScreen packs = screen.AddComponent<LevelPacksScreen>();
@@ -452,16 +445,17 @@ public static class Scenes
 		return unlockAll;
 	}
 
-	static GameObject LevelSelectScreen(LevelSequenceColors colors)
+	/// <summary>A menu screen with the banner and a draggable panel whose table holds the screen's buttons.</summary>
+	static GameObject MenuScreen(string name, MenuObject.Type type, LevelSequenceColors colors)
 	{
-		GameObject screen = Prefab("LevelSelect");
+		GameObject screen = Prefab(name);
 		MenuObject menu = screen.AddComponent<MenuObject>();
-		menu.type = MenuObject.Type.LevelSelect;
+		menu.type = type;
 		menu.requiresBanner = true;
 		menu.sequenceColors = colors;
 		GameObject panel = Make("Panel", screen);
 		panel.AddComponent<UIDraggablePanel>();
-		Make("Table", panel).AddComponent<UITable>();
+		Make("Container", panel).AddComponent<UITable>();
 		return screen;
 	}
 
@@ -486,14 +480,8 @@ public static class Scenes
 
 	static GameObject ShopScreen(TextAsset shopConfig)
 	{
-		GameObject screen = Prefab("Shop");
-		MenuObject menu = screen.AddComponent<MenuObject>();
-		menu.type = MenuObject.Type.Shop;
-		menu.requiresBanner = true;
-		GameObject panel = Make("Panel", screen);
-		panel.AddComponent<UIDraggablePanel>();
-		GameObject container = Make("Container", panel);
-		container.AddComponent<UITable>();
+		GameObject screen = MenuScreen("Shop", MenuObject.Type.Shop, null);
+		GameObject container = screen.GetComponentInChildren<UITable>().gameObject;
 
 		GameObject item = Prefab("ShopItem");
 		item.AddComponent<Collider>();
