@@ -592,7 +592,6 @@ public static class Scenes
 		showGold.noticePopup = Make("GoldPopup", passLevel);
 		showGold.noticePopup.SetActive(false);
 		showGold.noticeLabel = Label(showGold.noticePopup, "GoldPopupText");
-		passLevel.AddComponent<HidePopup>().popupContainer = showGold.noticePopup;
 
 		GameObject incomplete = Make("IncompletePack");
 		LevelPackIncompletePopup incompletePopup = incomplete.AddComponent<LevelPackIncompletePopup>();

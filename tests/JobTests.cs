@@ -113,9 +113,15 @@ public class LevelFlowJobTests
 	[Fact]
 	public void FinishingTheFirstPackEarnsGoldReturnsToItsLevelsAndOffersUnlockAll()
 	{
-		Session game = Play.AtWelcomeLevel(12, SystemLanguage.Chinese);
+		Session game = Play.AtWelcomeLevel(11, SystemLanguage.Chinese);
+		game.Do("swipe 1 0 Left");
+		game.Do("swipe 1 1 Left");
+		game.Do("wait 1.5");
 		Assert.Equal(110, UserResourceData.instance.GoldAmount);
 		Assert.Contains("GoldPopupText: + 10", game.Show());
+		game.Do("wait 1.5");
+		Assert.DoesNotContain("GoldPopupText", game.Show());
+		Assert.True(TransitionsManager.Instance.levelTransition.celebrationStar.enabled);
 		Play.Solve(game, 11);
 		Assert.Equal(MenuManager.Screens.LevelSelect, MenuManager.CurrentScreen);
 		Assert.True(LevelSequenceController.controller.CurrentLevelSequence.completedLastLevelThisSession);
@@ -434,11 +440,10 @@ public class DisplayJobTests
 		Assert.DoesNotContain("NoticeText", game.Show());
 
 		game = Play.AtPacks(SystemLanguage.Chinese);
-		Play.OpenWelcomeLevel(game, 1);
-		Play.Solve(game, 0);
-		Assert.Contains("GoldPopupText: + 10", game.Show());
-		game.Do("tap BackButton");
-		Assert.DoesNotContain("GoldPopupText", game.Show());
+		game.Do("tap 01PackButton");
+		Assert.Contains("IncompletePackText", game.Show());
+		game.Do("tap 00PackButton");
+		Assert.DoesNotContain("IncompletePackText", game.Show());
 		Assert.Empty(Host.exceptions);
 	}
 
