@@ -119,6 +119,7 @@ public class LevelFlowJobTests
 		game.Do("wait 1.5");
 		Assert.Equal(110, UserResourceData.instance.GoldAmount);
 		Assert.Contains("GoldPopupText: + 10", game.Show());
+		Assert.False(TransitionsManager.Instance.levelTransition.celebrationStar.enabled);
 		game.Do("wait 1.5");
 		Assert.DoesNotContain("GoldPopupText", game.Show());
 		Assert.True(TransitionsManager.Instance.levelTransition.celebrationStar.enabled);
