@@ -314,7 +314,6 @@ namespace UnityEngine
 	{
 		public string clip = "";
 		public Dictionary<string, float> lengths = new Dictionary<string, float>();
-		public string playing;
 		float endTime;
 
 		public bool isPlaying { get { return Time.time < endTime; } }
@@ -326,7 +325,6 @@ namespace UnityEngine
 
 		public bool Play(string animation)
 		{
-			playing = animation;
 			lengths.TryGetValue(animation, out float length);
 			endTime = Time.time + length;
 			return true;
