@@ -140,10 +140,10 @@ public class ObjectCache : MonoBehaviour
 			{
 				foreach (CellObjectData cellObject in data.GetCellData(row, col).CellObjects)
 				{
-					needs[cellObject.Type] = (needs.ContainsKey(cellObject.Type) ? needs[cellObject.Type] : 0) + 1;
+					needs[cellObject.Type] = needs.GetValueOrDefault(cellObject.Type) + 1;
 					if (cellObject.Blocks > 0)
 					{
-						needs[CellObjectType.SoilDispensed] = (needs.ContainsKey(CellObjectType.SoilDispensed) ? needs[CellObjectType.SoilDispensed] : 0) + cellObject.Blocks;
+						needs[CellObjectType.SoilDispensed] = needs.GetValueOrDefault(CellObjectType.SoilDispensed) + cellObject.Blocks;
 					}
 				}
 			}
@@ -178,7 +178,7 @@ public class ObjectCache : MonoBehaviour
 
 	private int Made(CellObjectType type)
 	{
-		return made.ContainsKey(type) ? made[type] : 0;
+		return made.GetValueOrDefault(type);
 	}
 
 	private List<GameObject> Free(CellObjectType type)
