@@ -156,9 +156,16 @@ public class MenuManager : MonoBehaviour
 		instance.StartCoroutine(instance.LoadGame(sequence, levelIndex, fromTitle));
 	}
 
+	/// <summary>
+	/// Leaving the title board ends its hand hint, shown or still waiting.
+	/// </summary>
 	private IEnumerator LoadGame(LevelSequence sequence, int levelIndex, bool fromTitle)
 	{
 		DisableMenuInput();
+		if (fromTitle)
+		{
+			(FindObjectOfType(typeof(HandyHint)) as HandyHint).InteruptHandHint();
+		}
 		UserData.SaveLastPackVisited(sequence.ShortNameIdentifier);
 		yield return StartCoroutine(menuTransition.BeginLoadLevel(sequence, levelIndex));
 		yield return StartCoroutine(menuTransition.ShowLoading());

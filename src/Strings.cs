@@ -2,21 +2,26 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The game's texts, looked up by key in the string table Resources/strings.txt, one "{Key}=text" a line; "\n" in a
-/// text is a line break. A missing key shows as itself.
+/// The game's texts, looked up by key in the string table of the device's language, one "{Key}=text" a line: Chinese in
+/// Resources/strings_zh.txt, any other language in Resources/strings.txt; "\n" in a text is a line break. A missing key
+/// shows as itself.
 /// </summary>
 public static class Strings
 {
 	private static Dictionary<string, string> table;
+	private static string tableName;
 
 	private static Dictionary<string, string> Table
 	{
 		get
 		{
-			if (table == null)
+			SystemLanguage language = Localisation.GetLanguage();
+			string name = language == SystemLanguage.Chinese || language == SystemLanguage.ChineseSimplified ? "strings_zh" : "strings";
+			if (name != tableName)
 			{
 				table = new Dictionary<string, string>();
-				TextAsset file = Resources.Load("strings") as TextAsset;
+				tableName = name;
+				TextAsset file = Resources.Load(name) as TextAsset;
 				foreach (string line in file.text.Split('\n'))
 				{
 					int separator = line.IndexOf('=');

@@ -31,14 +31,17 @@ public class FoundationTests
 	}
 
 	[Fact]
-	public void StringsComeFromTheTable()
+	public void StringsComeFromTheTableOfTheLanguage()
 	{
+		Play.Fresh();
 		Assert.Equal("Cancel", Strings.Cancel);
 		Assert.Equal("12 puzzles", string.Format(Strings.LevelPackNumPuzzles, 12));
 		Assert.Equal("Welcome", Strings.LocalisedStringWithKey("{com.nordalia.puzzleretreat.welcome}"));
 		Assert.Equal("Swipe the stack to lay its blocks.", Strings.HintLevel(1).SafeGet());
 		Assert.Equal("", Strings.HintLevel(60).SafeGet());
 		Assert.Equal("{NoSuchKey}", Strings.LocalisedStringWithKey("{NoSuchKey}"));
+		Host.Reset(Play.NewFolder(), SystemLanguage.ChineseSimplified, RuntimePlatform.Android);
+		Assert.Equal("取消", Strings.Cancel);
 	}
 
 	[Fact]

@@ -41,10 +41,12 @@ public class JobTests
 		Play.OpenWelcomeLevel(game, 1);
 		Play.Solve(game, 0);
 		game = Play.Start(folder: folder);
+		game.Do("wait 5");
 		game.Do("tap Resume");
 		game.Do("wait 2");
 		Assert.Equal(MenuManager.Screens.Game, MenuManager.CurrentScreen);
 		Assert.Equal(1, LevelSequenceController.controller.CurrentLevelIndex);
+		Assert.DoesNotContain("hand:", game.Show());
 		Assert.Empty(Host.exceptions);
 	}
 }
@@ -102,7 +104,7 @@ public class PlayJobTests
 		}
 		string screen = game.Show();
 		Assert.Contains("board:\n  1.\n  .1\n", screen);
-		Assert.Contains("NoticeText: Stuck? You can skip this level.", screen);
+		Assert.Contains("NoticeText: 卡住了？您可以跳过这一关。", screen);
 		Assert.Contains("NoticeSkip", screen);
 		Assert.Empty(Host.exceptions);
 	}
@@ -127,7 +129,7 @@ public class LevelFlowJobTests
 		Assert.Equal(MenuManager.Screens.LevelSelect, MenuManager.CurrentScreen);
 		Assert.True(LevelSequenceController.controller.CurrentLevelSequence.completedLastLevelThisSession);
 		game.Do("key Escape");
-		Assert.Contains("AlertMessage: Unlock every pack now?", game.Show());
+		Assert.Contains("AlertMessage: 现在解锁所有关卡包？", game.Show());
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -169,7 +171,7 @@ public class GoldJobTests
 		Assert.Equal("1", steps[0].stepTextMesh.text);
 		Assert.Equal(Board.board.GetCellPosition(1, 0), steps[0].transform.position);
 		game.Do("tap HintButton");
-		Assert.Contains("NoticeText: You need more gold for a hint.", game.Show());
+		Assert.Contains("NoticeText: 金币不足，无法获得提示。", game.Show());
 		Assert.Single(LevelHintsManager.instance.GetComponentsInChildren<LevelHintDisplay>());
 		Assert.Empty(Host.exceptions);
 	}
@@ -312,6 +314,7 @@ public class DeviceJobTests
 		Assert.Equal(new Vector3(0f, 320f, 0f), GameObject.Find("Title").transform.localPosition);
 		game = Play.Start(SystemLanguage.Chinese);
 		game.Do("wait 0.1");
+		Assert.Contains("Title: 益智游戏", game.Show());
 		Assert.Null(GameObject.Find("FacebookButton"));
 		Assert.True(GameObject.Find("ChinaLogo") != null);
 		Assert.Equal(new Vector3(0.8f, 0.8f, 1f), GameObject.Find("Title").transform.localScale);
@@ -434,7 +437,7 @@ public class DisplayJobTests
 		Assert.DoesNotContain("HelpText", game.Show());
 		game.Do("tap HintButton");
 		string notice = game.Show();
-		Assert.Contains("NoticeText: You need more gold for a hint.", notice);
+		Assert.Contains("NoticeText: 金币不足，无法获得提示。", notice);
 		Assert.Contains("NoticeAddGold", notice);
 		Assert.DoesNotContain("NoticeSkip", notice);
 		game.Do("wait 5");

@@ -57,7 +57,7 @@ public class MenuTests
 		Assert.Equal(MenuManager.Screens.LevelPacks, MenuManager.CurrentScreen);
 		game = Play.AtPacks(SystemLanguage.Chinese);
 		game.Do("tap 01PackButton");
-		Assert.Contains("IncompletePackText: Complete the previous pack to unlock this one.", game.Show());
+		Assert.Contains("IncompletePackText: 完成前一个关卡包才能解锁这一个。", game.Show());
 		game.Do("tap IncompletePackClose");
 		Assert.DoesNotContain("IncompletePackText", game.Show());
 		game.Do("tap 00PackButton");
