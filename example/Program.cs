@@ -4,34 +4,57 @@ using UnityEngine;
 
 /// <summary>
 /// The start: plays the game on standard input and output. Options: --language NAME (a SystemLanguage, e.g.
-/// ChineseSimplified), --platform NAME (a RuntimePlatform, default Android), --data DIR (where PlayerPrefs are kept).
+/// ChineseSimplified), --platform NAME (a RuntimePlatform, default Android), --data DIR (where PlayerPrefs are kept),
+/// --pay egame|wi360 (the scene's billing SDK), --offline (the device has no connection), --screen WIDTHxHEIGHT.
 /// </summary>
 public static class Program
 {
+	const string Usage = "options: --language NAME, --platform NAME, --data DIR, --pay egame|wi360, --offline, --screen WIDTHxHEIGHT";
+
 	public static int Main(string[] args)
 	{
 		SystemLanguage language = SystemLanguage.English;
 		RuntimePlatform platform = RuntimePlatform.Android;
 		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "puzzle-game");
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		bool offline = false;
+		try
 		{
-			switch (args[i])
+			for (int i = 0; i < args.Length; i++)
 			{
-				case "--language":
-					language = Enum.Parse<SystemLanguage>(args[i + 1], true);
-					break;
-				case "--platform":
-					platform = Enum.Parse<RuntimePlatform>(args[i + 1], true);
-					break;
-				case "--data":
-					data = args[i + 1];
-					break;
-				default:
-					Console.Error.WriteLine("options: --language NAME, --platform NAME, --data DIR");
-					return 2;
+				switch (args[i])
+				{
+					case "--language":
+						language = Enum.Parse<SystemLanguage>(args[++i], true);
+						break;
+					case "--platform":
+						platform = Enum.Parse<RuntimePlatform>(args[++i], true);
+						break;
+					case "--data":
+						data = args[++i];
+						break;
+					case "--pay":
+						Scenes.payMethod = Enum.Parse<ChinaPayMethod>(args[++i], true);
+						break;
+					case "--offline":
+						offline = true;
+						break;
+					case "--screen":
+						string[] size = args[++i].Split('x');
+						Host.screenWidth = int.Parse(size[0]);
+						Host.screenHeight = int.Parse(size[1]);
+						break;
+					default:
+						throw new ArgumentException(args[i]);
+				}
 			}
 		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		{
+			Console.Error.WriteLine(Usage);
+			return 2;
+		}
 		Session session = new Session(data, language, platform);
+		Host.internetReachable = !offline;
 		Console.Write(session.Show());
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")

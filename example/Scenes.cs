@@ -11,6 +11,9 @@ public static class Scenes
 	public const string Welcome = "com.nordalia.puzzleretreat.welcome";
 	const int UI = 5;
 
+	/// <summary>The billing SDK the scene sets on ChinaMarketManager, as each China-market build's scene does.</summary>
+	public static ChinaPayMethod payMethod = ChinaPayMethod.egame;
+
 	public static void Register()
 	{
 		Host.RegisterScene(0, BuildPreloader);
@@ -53,7 +56,6 @@ public static class Scenes
 	static UISprite Sprite(GameObject parent, string name, float alpha = 1f)
 	{
 		UISprite sprite = Make(name, parent).AddComponent<UISprite>();
-		sprite.spriteName = name;
 		sprite.alpha = alpha;
 		return sprite;
 	}
@@ -98,7 +100,7 @@ public static class Scenes
 	static void BuildKeptObjects()
 	{
 		Make("UserResourceData").AddComponent<UserResourceData>();
-		Make("ChinaMarketManager").AddComponent<ChinaMarketManager>().payMethod = ChinaPayMethod.egame;
+		Make("ChinaMarketManager").AddComponent<ChinaMarketManager>().payMethod = payMethod;
 
 		GameObject hint = Prefab("Hint");
 		LevelHintDisplay display = hint.AddComponent<LevelHintDisplay>();
@@ -256,8 +258,8 @@ public static class Scenes
 
 		GameObject mute = Make("MuteButton");
 		MuteButton muteButton = mute.AddComponent<MuteButton>();
-		muteButton.muted = Make("Muted", mute);
-		muteButton.unmuted = Make("Unmuted", mute);
+		muteButton.muted = Sprite(mute, "Muted").gameObject;
+		muteButton.unmuted = Sprite(mute, "Unmuted").gameObject;
 		OnClickFadeMuteButtonOverlay muteOverlay = mute.AddComponent<OnClickFadeMuteButtonOverlay>();
 		muteOverlay.muteButton = muteButton;
 		muteOverlay.onOverlay = Sprite(mute, "OnOverlay", 0f);
@@ -420,6 +422,8 @@ public static class Scenes
 		LevelIcon icon = Make("LevelIcon", iconBuilder).AddComponent<LevelIcon>();
 		icon.completedSprite = Sprite(icon.gameObject, "Completed");
 		icon.incompletedSprite = Sprite(icon.gameObject, "Incompleted");
+		// The template's sprites start hidden, so its copies' leftover sprites do too; the builder shows one of each pair.
+		icon.completedSprite.enabled = icon.incompletedSprite.enabled = false;
 		iconBuilder.AddComponent<LevelIconBuilder>().levelIcon = icon;
 		GameObject mesh = Make("IconsMesh", button);
 		mesh.AddComponent<Renderer>();

@@ -13,6 +13,7 @@ public class Session
 	public const float FrameTime = 1f / 30f;
 	const float SettleTime = 1f;
 	const float SwipeSettleTime = 0.2f;
+	const string Usage = "commands: tap NAME, swipe X Y DIR, down X Y, move X Y, up, key NAME, where NAME, wait SECONDS, reset NAME, show, quit\n";
 
 	public Session(string dataFolder, SystemLanguage language, RuntimePlatform platform)
 	{
@@ -35,12 +36,24 @@ public class Session
 	}
 
 	/// <summary>
-	/// Runs one command and returns what it prints.
+	/// Runs one command and returns what it prints; one it can't read prints the usage.
 	/// </summary>
 	public string Do(string command)
 	{
 		string[] words = command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string rest = words.Length > 1 ? command.Trim().Substring(words[0].Length).Trim() : "";
+		try
+		{
+			return Run(words, rest);
+		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		{
+			return Usage;
+		}
+	}
+
+	string Run(string[] words, string rest)
+	{
 		switch (words.Length == 0 ? "" : words[0])
 		{
 			case "":
@@ -70,10 +83,18 @@ public class Session
 			case "wait":
 				Wait(Number(words[1]));
 				return "";
+			case "reset":
+				GameObject inspected = Find(rest, false);
+				if (inspected == null)
+				{
+					return "nothing called " + rest + "\n";
+				}
+				inspected.SendMessage("Reset");
+				return "";
 			case "show":
 				return Show();
 			default:
-				return "commands: tap NAME, swipe X Y DIR, down X Y, move X Y, up, key NAME, where NAME, wait SECONDS, show, quit\n";
+				return Usage;
 		}
 	}
 
@@ -194,15 +215,32 @@ public class Session
 			Cell start = (Cell)hint.StartCell;
 			text.AppendLine("hand: swipe " + start.x + " " + start.y + " " + hint.Direction);
 		}
+		foreach (LevelHintDisplay step in Host.LiveObjects().Select(go => go.GetComponent<LevelHintDisplay>()).Where(d => d != null))
+		{
+			string direction = ((HintDirection)step.stepHint.direction).ToString();
+			text.AppendLine("hint " + step.stepTextMesh.text + ": " + step.stepHint.x + " " + step.stepHint.y + " " + char.ToUpper(direction[0]) + direction.Substring(1)
+				+ (step.boneSprite.color == step.colorsOfHistory[0] ? " (newest)" : " (past)"));
+		}
 		foreach (UILabel label in Host.LiveObjects().Select(go => go.GetComponent<UILabel>()).Where(l => l != null && l.enabled && l.alpha > 0f && l.text.Length > 0))
 		{
-			text.AppendLine("  " + label.name + ": " + label.text.Replace("\n", " / "));
+			text.AppendLine("  " + label.name + ": " + label.text.Replace("\n", " / ") + Sprites(label.gameObject));
 		}
-		text.AppendLine("tap: " + string.Join(", ", Host.LiveObjects().Where(go => go.collider != null && go.collider.enabled).Select(go => go.name.Replace("(Clone)", "")).Distinct()));
+		text.AppendLine("tap: " + string.Join(", ", Host.LiveObjects().Where(go => go.collider != null && go.collider.enabled).Select(go => go.name.Replace("(Clone)", "") + Sprites(go)).Distinct()));
 		Report(text, "opened", Host.urlsOpened);
 		Report(text, "played", Host.soundsPlayed);
 		Report(text, "billing", Host.billingCalls);
 		return text.ToString();
+	}
+
+	/// <summary>
+	/// The sprites shown under the object (enabled, in an active object, not transparent), each with its sprite's name
+	/// where the game set one.
+	/// </summary>
+	static string Sprites(GameObject go)
+	{
+		string[] shown = go.GetComponentsInChildren<UISprite>().Where(s => s.enabled && s.alpha > 0f)
+			.Select(s => s.name.Replace("(Clone)", "") + (s.spriteName.Length == 0 ? "" : " " + s.spriteName)).ToArray();
+		return shown.Length == 0 ? "" : " [" + string.Join(", ", shown) + "]";
 	}
 
 	static string CellText(Cell cell)

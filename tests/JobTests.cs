@@ -485,7 +485,7 @@ public class DisplayJobTests
 		Play.OpenWelcomeLevel(game, 1);
 		Play.Solve(game, 0);
 		Assert.True(UserData.HasCompletedLevel(1001));
-		GameObject.Find("ResetGameProgress").SendMessage("Reset");
+		game.Do("reset ResetGameProgress");
 		Assert.False(UserData.HasCompletedLevel(1001));
 		Assert.Equal(0, UserData.GetLastLevelIdEntered());
 		Assert.Empty(Host.exceptions);
