@@ -48,7 +48,7 @@ public static class Program
 				}
 			}
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		catch (Exception e) when (Session.Mistyped(e))
 		{
 			Console.Error.WriteLine(Usage);
 			return 2;

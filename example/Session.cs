@@ -46,10 +46,18 @@ public class Session
 		{
 			return Run(words, rest);
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		catch (Exception e) when (Mistyped(e))
 		{
 			return Usage;
 		}
+	}
+
+	/// <summary>
+	/// What parsing a typed word that isn't a name, number or part of the command throws.
+	/// </summary>
+	public static bool Mistyped(Exception e)
+	{
+		return e is ArgumentException || e is FormatException || e is IndexOutOfRangeException;
 	}
 
 	string Run(string[] words, string rest)
@@ -217,9 +225,8 @@ public class Session
 		}
 		foreach (LevelHintDisplay step in Host.LiveObjects().Select(go => go.GetComponent<LevelHintDisplay>()).Where(d => d != null))
 		{
-			string direction = ((HintDirection)step.stepHint.direction).ToString();
-			text.AppendLine("hint " + step.stepTextMesh.text + ": " + step.stepHint.x + " " + step.stepHint.y + " " + char.ToUpper(direction[0]) + direction.Substring(1)
-				+ (step.boneSprite.color == step.colorsOfHistory[0] ? " (newest)" : " (past)"));
+			CellDirection direction = Enum.Parse<CellDirection>(((HintDirection)step.stepHint.direction).ToString(), true);
+			text.AppendLine("hint " + step.stepTextMesh.text + ": " + step.stepHint.x + " " + step.stepHint.y + " " + direction + (step.boneSprite.color == step.colorsOfHistory[0] ? " (newest)" : " (past)"));
 		}
 		foreach (UILabel label in Host.LiveObjects().Select(go => go.GetComponent<UILabel>()).Where(l => l != null && l.enabled && l.alpha > 0f && l.text.Length > 0))
 		{
