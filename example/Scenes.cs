@@ -208,7 +208,6 @@ public static class Scenes
 		GameObject tilePrefab = Prefab("LevelTile");
 		manager.levelSelectButtonPrefab = Tile(tilePrefab, colors);
 		UpdateLevelSelectFrozenOverlay frozen = tilePrefab.AddComponent<UpdateLevelSelectFrozenOverlay>();
-		frozen.lsb = manager.levelSelectButtonPrefab;
 		frozen.overlayGO = Sprite(tilePrefab, "FrozenOverlay").gameObject;
 		tilePrefab.AddComponent<Collider>();
 		tilePrefab.AddComponent<MenuSoundsButton>();
@@ -323,12 +322,12 @@ public static class Scenes
 		GameObject screen = Prefab("TitleScreen");
 		screen.AddComponent<MenuObject>().type = MenuObject.Type.TitleScreen;
 		UILabel title = LocalisedLabel(screen, "Title", "{GameTitle}");
+		title.transform.localPosition = new Vector3(0f, 320f, 0f);
 		LanguageSpecificLabelTransform titleLayout = title.gameObject.AddComponent<LanguageSpecificLabelTransform>();
 		titleLayout.languages = new[] { SystemLanguage.ChineseSimplified, SystemLanguage.Chinese };
 		titleLayout.scale = new[] { new Vector3(0.8f, 0.8f, 1f), new Vector3(0.8f, 0.8f, 1f) };
-		titleLayout.pos = new[] { new Vector3(0f, 300f, 0f), new Vector3(0f, 300f, 0f) };
+		titleLayout.pos = new[] { new Vector3(0f, -20f, 0f), new Vector3(0f, -20f, 0f) };
 		titleLayout.unknownScale = Vector3.one;
-		titleLayout.unknownPos = new Vector3(0f, 320f, 0f);
 
 		GameObject resume = Button("Resume", screen, 0f, -300f, "{Resume}");
 		resume.AddComponent<ResumeButton>().menuLevelSequences = sequences;
@@ -564,7 +563,7 @@ public static class Scenes
 		Button("BackButton", ui, 250f, 400f, "{Back}").AddComponent<GoBackToMenu>();
 		Button("PuzzleLinkButton", ui, 150f, 400f).AddComponent<OpenPuzzleLinkButton>();
 		Button("AddGold", ui, 50f, 300f, "{AddGold}").AddComponent<AddMoreGold>();
-		UILabel gold = Label(ui, "Gold");
+		UILabel gold = Label(ui, "Gold", "0");
 		gold.gameObject.AddComponent<UpdateGoldAmount>().label = gold;
 		gold.gameObject.AddComponent<WaitAndFixLabel>();
 		PutWidgetAfterWidget goldIcon = Sprite(ui, "GoldIcon").gameObject.AddComponent<PutWidgetAfterWidget>();

@@ -97,6 +97,15 @@ public class Session
 				{
 					return "nothing called " + rest + "\n";
 				}
+				// The inspector puts each component's fields back to their defaults before it sends Reset.
+				foreach (MonoBehaviour behaviour in inspected.GetComponents<MonoBehaviour>())
+				{
+					object defaults = Activator.CreateInstance(behaviour.GetType(), true);
+					foreach (System.Reflection.FieldInfo field in behaviour.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+					{
+						field.SetValue(behaviour, field.GetValue(defaults));
+					}
+				}
 				inspected.SendMessage("Reset");
 				return "";
 			case "show":

@@ -21,13 +21,14 @@ public class LanguageSpecificLabelTransform : MonoBehaviour
 	
 	void Start()
 	{
-		// Only the first Start records the pixel-perfect scale, so reruns do not compound the
-		// scaling.
+		// Only the first Start records the pixel-perfect scale and the position, so reruns do not
+		// compound the scaling or the offset.
 		if (label == null)
 		{
 			label = GetComponent<UILabel>();
 			label.MakePixelPerfect();
 			originalScale = label.transform.localScale;
+			originalPos = label.transform.localPosition;
 		}
 		
 		StartCoroutine(WaitUntilEndOfFrameAndApplyScale());
@@ -48,8 +49,7 @@ public class LanguageSpecificLabelTransform : MonoBehaviour
 		{
 			// Multiplies the base scale per axis; for example base 1 with scale 0.8 gives 0.8.
 			label.transform.localScale = new Vector3(originalScale.x * scale[index].x, originalScale.y * scale[index].y, originalScale.z * scale[index].z);
-			// originalPos is never assigned, so the offset is applied from zero rather than from
-			// the label's position.
+			// pos offsets the label from the position it was laid out at.
 			label.transform.localPosition = new Vector3(originalPos.x + pos[index].x, originalPos.y + pos[index].y, originalPos.z + pos[index].z);
 		}
 		else

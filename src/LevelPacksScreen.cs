@@ -88,6 +88,10 @@ public class LevelPacksScreen : MonoBehaviour {
 		table.onReposition+=OnRepositionTable;
 		
 		panel=GetComponentInChildren<UIDraggablePanel>();
+		// The buttons and rails are built on the first enable only.
+		if(menuButtons != null) {
+			return;
+		}
 		int num=menuLevelSequences.levelSequences.Length;
 		
 		menuButtons=new MenuButtonLevelPack[num];
@@ -118,7 +122,7 @@ public class LevelPacksScreen : MonoBehaviour {
 		// A/B case for unlock all button		
 		if(UnlockAllButton.IsShowable() && menuLevelSequences.activeBuyAllProductIds.Length > 0) {
 			unlockAllButton=Instantiate(unlockAllButtonPrefab) as UnlockAllButton;
-			unlockAllButton.name = string.Format("{0:00}", num + unlockAllButton.transform.name);
+			unlockAllButton.name = string.Format("{0:00}", num) + unlockAllButton.transform.name;
 			unlockAllButton.transform.parent=levelPackButtonContainer.transform;
 			// Placed restoreButtonsVerticalOffset from the last pack button. This needs at least
 			// one level sequence, or menuButtons[num-1] is out of range.

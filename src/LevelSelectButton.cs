@@ -30,6 +30,7 @@ public class LevelSelectButton : MonoBehaviour
     private LevelSequence sequence;
     private int levelIndex;
     private Material iconMaterial;
+    private Vector3 iconPosition;
     private bool levelLocked;
 
     private static Color32 lightColor = new Color32(255, 246, 203, 180);
@@ -116,8 +117,7 @@ public class LevelSelectButton : MonoBehaviour
             sashContent.CenterChildren();
         }
 
-        // BuildIcon adds its offset to the icon's current position, so calling Init twice on one
-        // button moves the icon twice.
+        // BuildIcon offsets the icon from where it was first built, so Init can run again.
         BuildIcon(boardData, texture, Color.white);
 
         levelLocked = !shouldUnlockLevel;
@@ -243,6 +243,10 @@ public class LevelSelectButton : MonoBehaviour
                     currentHighlightedLevelSelectButton.DisableOutline();
                     currentHighlightedLevelSelectButton = null;
                 }
+                if (previousHighlightedLevelSelectButton != null)
+                {
+                    previousHighlightedLevelSelectButton.EnableOutline();
+                }
 
                 // The locked level alert is skipped when the language is Chinese.
                 if(Localisation.GetLanguage() != SystemLanguage.Chinese) Alert.ShowInfoAlert(Strings.LevelCompletePreviousHeading, Strings.LevelCompletePreviousMessage, Strings.InfoDialogDismiss);
@@ -340,7 +344,11 @@ public class LevelSelectButton : MonoBehaviour
         float offsetIconX = (iconTextureWidth - boardData.Rows) % 2 * 0.5f * (useSize / boardData.Rows);
         float offsetIconY = (iconTextureHeight - boardData.Cols) % 2 * 0.5f * (useSize / boardData.Cols);
 
-        icon.transform.localPosition += new Vector3(offsetIconY, offsetIconX, 0f);
+        if (iconMaterial == null)
+        {
+            iconPosition = icon.transform.localPosition;
+        }
+        icon.transform.localPosition = iconPosition + new Vector3(offsetIconY, offsetIconX, 0f);
         icon.transform.localScale = new Vector3(iconWidth, iconHeight, 1.0f);
 
         // One material per button, reused if Init runs again and destroyed in OnDestroy.
@@ -359,6 +367,11 @@ public class LevelSelectButton : MonoBehaviour
     {
         if (iconMaterial != null)
         {
+            // A thumbnail drawn from the board belongs to this button; one from the sequence does not.
+            if (iconMaterial.mainTexture != sequence.boardData[levelIndex].thumbnail)
+            {
+                Destroy(iconMaterial.mainTexture);
+            }
             Destroy(iconMaterial);
         }
         iconMaterial = null;

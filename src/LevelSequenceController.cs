@@ -207,9 +207,8 @@ public class LevelSequenceController : MonoBehaviour
 		if (menuLevelSequences != null)
 		{
 			menuLevelSequences.InitialiseSequences();
+			levelSequence = menuLevelSequences.GetLastPackVisitedLevelSequence();
 		}
-		// Runs even when menuLevelSequences is null, which throws here.
-		levelSequence = menuLevelSequences.GetLastPackVisitedLevelSequence();
 	}
 	
 	void OnDestroy()

@@ -135,12 +135,9 @@ public class LevelTransition : MonoBehaviour
 		
 		LevelSequenceController.LoadLevelInSequence(sequence, toLevel);
 		
-		if(!HackUtils.WillHacksEnabledSkipLevelTransitions)
+		if(showingActivityIndicator)
 		{
-			if(showingActivityIndicator)
-			{
-				ActivityIndicator.Hide();
-			}
+			ActivityIndicator.Hide();
 		}
 		
 		float timeAfterLoad = Time.realtimeSinceStartup;

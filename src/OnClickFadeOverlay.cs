@@ -49,6 +49,7 @@ public class OnClickFadeOverlay : MonoBehaviour
 	protected void ClearOverlay()
 	{
 		CancelAllFades();
+		alphaValue = 0f;
 		Color temp = this.overlay.color;
 		temp.a = 0.0f;
 		this.overlay.color = temp;

@@ -62,9 +62,8 @@ public class PutWidgetAfterWidget : MonoBehaviour
             }
             else
             {
-                // The horizontal case also subtracts the scaled width, so the widget moves toward
-                // negative x.
-                GeometryUtils.SetLocalX(transform, follow.transform.localPosition.x - follow.relativeSize.x * follow.transform.localScale.x + offset);
+                // The followed widget's scaled width is added to its x, then offset is added.
+                GeometryUtils.SetLocalX(transform, follow.transform.localPosition.x + follow.relativeSize.x * follow.transform.localScale.x + offset);
             } 
         }
        

@@ -6,10 +6,11 @@ public class ResetGameProgress : MonoBehaviour
     
     /// <summary>
     /// Reset is Unity's editor message, sent when the component is added or reset in the Inspector,
-    /// not at runtime.
+    /// not at runtime. Unity clears the fields before it, so the sequences are looked up.
     /// </summary>
     void Reset()
     {
+        menuLevelSequences = FindObjectOfType(typeof(MenuLevelSequences)) as MenuLevelSequences;
         UserData.ClearLastLevelIdEntered();
         
         for (int i = 0; i < menuLevelSequences.levelSequences.Length; i++ )

@@ -65,8 +65,8 @@ public class ShowNotice : MonoBehaviour {
             btnObject[showBtn].SetActive(true);
 		}
 		try	{
-			// Each call schedules another auto-hide after five seconds, and earlier pending hides
-			// are not cancelled, so a new notice can close early.
+			// Each call replaces any pending auto-hide with one five seconds from now.
+			CancelInvoke("HidePopup");
 			Invoke("HidePopup",5f);
 		}
 		catch(System.Exception){

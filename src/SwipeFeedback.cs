@@ -67,6 +67,7 @@ public class SwipeFeedback : MonoBehaviour
 		if(allCellsVisited.Count > 0)
 		{
 			CancelAndFadeOutAnimatingNegativeFeedback();
+			negativeSound.Play();
 			StartCoroutine(NegativeFeedbackCoroutine(allCellsVisited, negativeDelayBetweenEachCell, delayDecayFactor, delayAfterLastNegativeFadeIn));
 		}
 	}

@@ -207,18 +207,18 @@ public class TextHints : MonoBehaviour
 				float time = 0f;
 				// Text fades first, then the picture; fade-out reverses this, picture first and
 				// text last.
-				while (time < fadeOutDuration) {
+				while (time < fadeInDuration) {
 						time += Time.deltaTime;
-						SetAlpha (Mathf.Lerp (0f, 1f, Mathf.Clamp01 (time / fadeOutDuration)));
+						SetAlpha (Mathf.Lerp (0f, 1f, Mathf.Clamp01 (time / fadeInDuration)));
 						yield return new WaitForEndOfFrame ();
 				}
 				// Sets the final value exactly, since the last frame's step may stop short of 1.
 				SetAlpha (1f);
 				if (textHintSpriteData != null) {
 						time = 0f;
-						while (time < fadeOutDuration) {
+						while (time < fadeInDuration) {
 								time += Time.deltaTime;
-								SetAlphaOnTextHintImage (Mathf.Lerp (0f, 1f, Mathf.Clamp01 (time / fadeOutDuration)));
+								SetAlphaOnTextHintImage (Mathf.Lerp (0f, 1f, Mathf.Clamp01 (time / fadeInDuration)));
 								yield return new WaitForEndOfFrame ();
 						}
 						SetAlphaOnTextHintImage (1f);
@@ -230,17 +230,17 @@ public class TextHints : MonoBehaviour
 				currentlyShowing = false;
 				float time = 0f;
 				if (textHintSpriteData != null) {
-						while (time < fadeInDuration) {
+						while (time < fadeOutDuration) {
 								time += Time.deltaTime;
-								SetAlphaOnTextHintImage (Mathf.Lerp (1f, 0f, Mathf.Clamp01 (time / fadeInDuration)));
+								SetAlphaOnTextHintImage (Mathf.Lerp (1f, 0f, Mathf.Clamp01 (time / fadeOutDuration)));
 								yield return new WaitForEndOfFrame ();
 						}
 						SetAlphaOnTextHintImage (0f);
 						time = 0f;
 				}
-				while (time < fadeInDuration) {
+				while (time < fadeOutDuration) {
 						time += Time.deltaTime;
-						SetAlpha (Mathf.Lerp (1f, 0f, Mathf.Clamp01 (time / fadeInDuration)));
+						SetAlpha (Mathf.Lerp (1f, 0f, Mathf.Clamp01 (time / fadeOutDuration)));
 						yield return new WaitForEndOfFrame ();
 				}
 				SetAlpha (0f);
@@ -316,7 +316,7 @@ public class TextHints : MonoBehaviour
 							filledLevelIndices = GetFilledLevelHintIndices();
 						}
 						D.Assert (hasDb, "Text Hint Database hasn't been initialised");
-						D.Assert (filledLevelIndices.Length >= colorBank.Length, "Not enough colours in the Text Hint Colour Bank!");
+						D.Assert (colorBank.Length >= filledLevelIndices.Length, "Not enough colours in the Text Hint Colour Bank!");
 						int level = GetCurrentHintIndex ();
 						for(int i = 0; i < filledLevelIndices.Length; ++i)
             {

@@ -19,7 +19,7 @@ public class TitleBanner : MonoBehaviour {
 
     public void SetNumber(string number = "") {
         if (numberLabel != null) {
-            numberLabel.text = string.Empty;
+            numberLabel.text = number;
         }
     }
 }

@@ -66,9 +66,9 @@ public class UndoHitArea : MonoBehaviour
 		}
 		else
 		{
-			// Disabled input drops a pending press but leaves the sprite's pressed offset in
-			// place.
+			// Disabled input drops a pending press and shows the sprite released.
 			isWaitingOnRelease = false;
+			DisplayReleased();
 		}
 	}
 	

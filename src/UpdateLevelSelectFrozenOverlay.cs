@@ -15,8 +15,10 @@ public class UpdateLevelSelectFrozenOverlay : MonoBehaviour {
 	protected void Awake() {
 		StoreKit.storeKitUpdated += Resync;
 		iCloudSync.iCloudUpdated += Resync;
-		// lsb must be assigned in the inspector, since Awake subscribes before Start tries to find
-		// it.
+		// Looked up here when the inspector leaves it unset, since Awake subscribes before Start.
+		if (!lsb) {
+			lsb = gameObject.GetComponent<LevelSelectButton>();
+		}
 		lsb.OnPostInit += Resync;
 	}
 	

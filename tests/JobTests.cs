@@ -184,6 +184,7 @@ public class GoldJobTests
 		Play.OpenWelcomeLevel(game, 1);
 		Play.Solve(game, 0);
 		Assert.Contains("Gold: 10", game.Show());
+		Assert.True(GameObject.Find("GoldIcon").transform.localPosition.x > GameObject.Find("Gold").transform.localPosition.x);
 		game = Play.Start(folder: folder);
 		Assert.Equal(10, UserResourceData.instance.GoldAmount);
 		Assert.Contains("gold: 10", game.Show());
@@ -338,6 +339,10 @@ public class ScreenJobTests
 		Assert.False(Part(welcome, "Tick(Clone)").enabled);
 		Assert.Equal(welcome.GetSpriteColor(), Part(welcome, "Purchased(Clone)").color);
 		Assert.True(Part(GameObject.Find("01PackButton(Clone)").GetComponent<MenuButtonLevelPack>(), "Locked(Clone)").enabled);
+		GameObject screen = (Object.FindObjectOfType(typeof(LevelPacksScreen)) as LevelPacksScreen).gameObject;
+		screen.SetActive(false);
+		screen.SetActive(true);
+		Assert.Equal(4, screen.GetComponentsInChildren<MenuButtonLevelPack>().Length);
 		GameObject panel = (Object.FindObjectOfType(typeof(UIDraggablePanel)) as UIDraggablePanel).gameObject;
 		game.Do("down 320 500");
 		game.Do("move 320 540");

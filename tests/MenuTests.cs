@@ -79,6 +79,15 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AControllerWithoutItsSequencesStarts()
+	{
+		Play.Fresh();
+		new GameObject("Controller").AddComponent<LevelSequenceController>();
+		Host.Step(Session.FrameTime);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
 	public void TheCacheMakesWhatABoardNeedsBeyondItsTargets()
 	{
 		Play.Start();

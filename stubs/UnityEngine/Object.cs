@@ -327,6 +327,11 @@ namespace UnityEngine
 		{
 			Host.invokes.Add(new KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>(this, new KeyValuePair<string, float>(methodName, Time.time + time)));
 		}
+
+		public void CancelInvoke(string methodName)
+		{
+			Host.invokes.RemoveAll(i => ReferenceEquals(i.Key, this) && i.Value.Key == methodName);
+		}
 	}
 
 	public class Transform : Component
