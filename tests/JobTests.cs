@@ -183,7 +183,9 @@ public class GoldJobTests
 		Session game = Play.AtPacks(folder: folder);
 		Play.OpenWelcomeLevel(game, 1);
 		Play.Solve(game, 0);
-		Assert.Contains("Gold: 10", game.Show());
+		string level = game.Show();
+		Assert.Contains("Gold: 10", level);
+		Assert.DoesNotContain("GoldPopupText", level);
 		Assert.True(GameObject.Find("GoldIcon").transform.localPosition.x > GameObject.Find("Gold").transform.localPosition.x);
 		game = Play.Start(folder: folder);
 		Assert.Equal(10, UserResourceData.instance.GoldAmount);
