@@ -66,6 +66,12 @@ public class LevelSelectButton : MonoBehaviour
         background.spriteName = (hasCompleted || highlighted) ? seenSpriteName : unseenSpriteName;
         background.color = (hasCompleted || highlighted) ? badgeColor : Color.white;
 
+        // A thumbnail drawn for the level this button showed before is freed, as OnDestroy does.
+        if (iconMaterial != null && iconMaterial.mainTexture != this.sequence.boardData[this.levelIndex].thumbnail)
+        {
+            Destroy(iconMaterial.mainTexture);
+        }
+
         this.sequence = sequence;
         this.levelIndex = levelIndex;
         BoardData boardData = sequence.boardData[levelIndex].data;
