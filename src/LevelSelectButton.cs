@@ -270,20 +270,18 @@ public class LevelSelectButton : MonoBehaviour
     {
         // Rows map to texture height and columns to width, each rounded up to a power of two, e.g.
         // a 5x7 board gives an 8x8 texture.
-        int texWidth = Mathf.NextPowerOfTwo(boardData.Rows), texHeight = Mathf.NextPowerOfTwo(boardData.Cols);
+        int texHeight = Mathf.NextPowerOfTwo(boardData.Rows), texWidth = Mathf.NextPowerOfTwo(boardData.Cols);
 
         // This centers the texture vertically and horizontally.
-        int offsetRow = (texWidth - boardData.Rows) / 2;
-        int offsetCol = (texHeight - boardData.Cols) / 2;
+        int offsetRow = (texHeight - boardData.Rows) / 2;
+        int offsetCol = (texWidth - boardData.Cols) / 2;
 
-        // Texture2D takes width then height, so the names are swapped here: texHeight is the
-        // column count width.
-        Texture2D texture = new Texture2D(texHeight, texWidth, TextureFormat.ARGB32, false);
+        Texture2D texture = new Texture2D(texWidth, texHeight, TextureFormat.ARGB32, false);
 
         // The blank space needs to be filled in.
-        for (int row = 0; row < texWidth; row++)
+        for (int row = 0; row < texHeight; row++)
         {
-            for (int col = 0; col < texHeight; col++)
+            for (int col = 0; col < texWidth; col++)
             {
                 // New textures do not start transparent, so every pixel is cleared first.
                 texture.SetPixel(col, row, Color.clear);
@@ -319,7 +317,7 @@ public class LevelSelectButton : MonoBehaviour
 
     private void BuildIcon(BoardData boardData, Texture2D texture, Color32 tintColour)
     {
-        int iconTextureWidth = Mathf.NextPowerOfTwo(boardData.Rows), iconTextureHeight = Mathf.NextPowerOfTwo(boardData.Cols);
+        int iconTextureHeight = Mathf.NextPowerOfTwo(boardData.Rows), iconTextureWidth = Mathf.NextPowerOfTwo(boardData.Cols);
 
         // Boards from 8 rows or 6 columns upward use the full size; smaller ones are scaled down
         // between minMustFitSize and maxMustFitSize.
@@ -332,29 +330,29 @@ public class LevelSelectButton : MonoBehaviour
         {
             // Scales the icon by texture size over board size, so the padding falls outside the
             // drawn board area.
-            float aspect = ((float)iconTextureWidth) / boardData.Rows;
+            float aspect = ((float)iconTextureHeight) / boardData.Rows;
 
             iconHeight = useSize * aspect;
-            iconWidth = iconHeight * (((float)iconTextureHeight) / iconTextureWidth);
+            iconWidth = iconHeight * (((float)iconTextureWidth) / iconTextureHeight);
         }
         else
         {
-            float aspect = ((float)iconTextureHeight) / boardData.Cols;
+            float aspect = ((float)iconTextureWidth) / boardData.Cols;
 
             iconWidth = useSize * aspect;
-            iconHeight = iconWidth * (((float)iconTextureWidth) / iconTextureHeight);
+            iconHeight = iconWidth * (((float)iconTextureHeight) / iconTextureWidth);
         }
 
         // When the padding is an odd number of cells the centering is off by half a cell, so the
         // icon moves by that half cell.
-        float offsetIconX = (iconTextureWidth - boardData.Rows) % 2 * 0.5f * (useSize / boardData.Rows);
-        float offsetIconY = (iconTextureHeight - boardData.Cols) % 2 * 0.5f * (useSize / boardData.Cols);
+        float offsetIconY = (iconTextureHeight - boardData.Rows) % 2 * 0.5f * (useSize / boardData.Rows);
+        float offsetIconX = (iconTextureWidth - boardData.Cols) % 2 * 0.5f * (useSize / boardData.Cols);
 
         if (iconMaterial == null)
         {
             iconPosition = icon.transform.localPosition;
         }
-        icon.transform.localPosition = iconPosition + new Vector3(offsetIconY, offsetIconX, 0f);
+        icon.transform.localPosition = iconPosition + new Vector3(offsetIconX, offsetIconY, 0f);
         icon.transform.localScale = new Vector3(iconWidth, iconHeight, 1.0f);
 
         // One material per button, reused if Init runs again and destroyed in OnDestroy.
