@@ -103,10 +103,10 @@ public class LevelPackIconsMesh : MonoBehaviour
 				vertices[vertexCount + 3] = new Vector3(c, -r - 1, 0);
 				
                 // Set vertex UV coordinates
-                uvs[vertexCount + 0] = new Vector3(0, 1); // top left
+                uvs[vertexCount + 0] = new Vector2(0, 1); // top left
                 uvs[vertexCount + 1] = new Vector2(1, 1); // top right
                 uvs[vertexCount + 2] = new Vector2(1, 0); // bottom right
-                uvs[vertexCount + 3] = new Vector3(0, 0); // bottom left
+                uvs[vertexCount + 3] = new Vector2(0, 0); // bottom left
 
                 // Set triangle indexes
 				indices[indexCount + 0] = vertexCount + 0;

@@ -10,7 +10,7 @@ public class LocalisedAboutTextLabel : LocalisedLabel
 	/// </summary>
 	override protected void Awake() {
 		targetLabel=GetComponent<UILabel>();
-		targetLabel.text=String.Format((string)Strings.LocalisedStringWithKey(key),
+		targetLabel.text=String.Format(Strings.LocalisedStringWithKey(key),
 			GameConfiguration.GetVersionIdentifier(),GameConfiguration.GetSubversionIdentifier());
 	}
 }

@@ -133,7 +133,7 @@ public class MenuLevelSequences : MonoBehaviour {
             return string.Format("{0} ({1})", levelName, levelNum);
         }
 
-        return string.Format((string)Strings.LevelProgressDisplayName,LevelSequenceController.controller.CurrentLevelSequence.Name, levelNum);
+        return string.Format(Strings.LevelProgressDisplayName,LevelSequenceController.controller.CurrentLevelSequence.Name, levelNum);
     }
 
 	#endregion Level progress text

@@ -118,7 +118,7 @@ public class OnClickFadeOverlay : MonoBehaviour
 		float initAlpha=alphaValue;
 		// The time scales with the alpha distance. From 0.3 down to 0 with fadeOutSpeed 0.2, it
 		// takes 0.06 s.
-		float fadeTime=Mathf.Abs((alphaTarget-alphaValue)/1)*(alphaTarget==0?fadeOutSpeed:fadeInSpeed);
+		float fadeTime=Mathf.Abs(alphaTarget-alphaValue)*(alphaTarget==0?fadeOutSpeed:fadeInSpeed);
 		Color newColor = this.overlay.color;
 		while(t<fadeTime && isFading)
 		{

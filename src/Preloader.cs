@@ -51,7 +51,7 @@ public class Preloader : MonoBehaviour
         float clamped = Mathf.Clamp01(Time.deltaTime * 0.6f);
         currentPercent = currentPercent * clamped + targetPercent * (1f - clamped);
 
-        float pc = Mathf.Clamp01(currentPercent * 1f);
+        float pc = Mathf.Clamp01(currentPercent);
         GeometryUtils.SetLocalScaleX(loadingBar.transform, pc * loadingBarMaxScale);
         // Shifts the bar left by half its missing width so it appears to grow from a fixed left
         // edge.

@@ -297,7 +297,7 @@ public class TextHints : MonoBehaviour
             // Collects the indices of non-blank hints; the colour for a hint is chosen by its
             // position in this list, not by level number.
             for (int i = 0; i < hints.Length; ++i) {
-                if (!string.IsNullOrEmpty (hints [i].ToString ().Trim ())) {
+                if (!string.IsNullOrEmpty (hints [i].Trim ())) {
                     levelIndexList.Add (i);
                 }
             }

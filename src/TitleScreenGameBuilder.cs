@@ -101,7 +101,7 @@ public class TitleScreenGameBuilder : MonoBehaviour {
 		Board board = Board.board;
         board.GetComponent<LevelProgressMonitor>().StartMonitoring();
 
-        LevelBuilder builder = board.GetComponentInChildren<LevelBuilder>() as LevelBuilder;
+        LevelBuilder builder = board.GetComponentInChildren<LevelBuilder>();
         builder.LoadLevel(titleScreenBoardData.data);
 		
 		mainCam.gameObject.SetActive(true);

@@ -85,10 +85,10 @@ public class UnlockAllButton : MonoBehaviour {
 
         MenuManager.DisableMenuInput();
         SmartAlert handle = SmartAlert.CreateAlertDialog(
-                    (string)Strings.TransactionCancelledHeading,
-                    (string)Strings.TransactionCancelledMessage,
-                    (string)Strings.InfoDialogDismiss,
-                    (string)Strings.Cancel);
+                    Strings.TransactionCancelledHeading,
+                    Strings.TransactionCancelledMessage,
+                    Strings.InfoDialogDismiss,
+                    Strings.Cancel);
         yield return new WaitForEndOfFrame();
         handle.ShowAlert();
 
