@@ -60,7 +60,7 @@ public class LevelPackIconsMesh : MonoBehaviour
         // Loop counters
 		int vertexCount = 0;
 		int indexCount = 0;
-		int packs = 0;
+		int levelIndex = 0;
 		
         // Loop over cols and rows to build a board of tiles
 		for (int r = 0; r < numRows; r++)
@@ -68,9 +68,9 @@ public class LevelPackIconsMesh : MonoBehaviour
 			for (int c = 0; c < numCols; c++)
 			{
                 // Check which tiles need colour change
-				if (packs < seq.boardData.Length)
+				if (levelIndex < seq.boardData.Length)
 				{
-					int levelId = seq.boardData[packs].data.LevelId;
+					int levelId = seq.boardData[levelIndex].data.LevelId;
 					if (UserData.HasCompletedLevel(levelId))
 					{
                         // Set the four vertex colours depending
@@ -121,7 +121,7 @@ public class LevelPackIconsMesh : MonoBehaviour
                 
                 // Increment the loop conuters
 				vertexCount += 4;
-				packs++;
+				levelIndex++;
 			}
 		}
 		

@@ -355,8 +355,8 @@ public class LevelPacksScreen : MonoBehaviour {
 	void OnRepositionTable() {
 		if(table!=null) {
 			
-			Bounds wcap=NGUIMath.CalculateRelativeWidgetBounds(transform, table.transform);
-			table.transform.SetLocalX(-wcap.extents.x);	
+			Bounds bounds=NGUIMath.CalculateRelativeWidgetBounds(transform, table.transform);
+			table.transform.SetLocalX(-bounds.extents.x);	
 		}		
 	}
 }

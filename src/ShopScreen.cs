@@ -58,12 +58,12 @@ public class ShopScreen : MonoBehaviour {
 
         panel = GetComponentInChildren<UIDraggablePanel>();
 
-        int numLevels = shopItemConfigs.Length;
-        menuButtons = new MenuButtonShopItem[numLevels];
+        int numItems = shopItemConfigs.Length;
+        menuButtons = new MenuButtonShopItem[numItems];
 
 		bool isChina = ChinaMarketManager.instance.payMethod == ChinaPayMethod.egame;
 
-        for (int i = 0; i < numLevels; ++i) {
+        for (int i = 0; i < numItems; ++i) {
 
             if (this.shopItemConfigs[i].type == ShopItemType.UnlockAllPack && HaveUnlockAll) {
                 continue;

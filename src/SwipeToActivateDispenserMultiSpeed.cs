@@ -115,9 +115,9 @@ public class SwipeToActivateDispenserMultiSpeed : MonoBehaviour
 								highlightedDispenser = GetClosestDispenserInRadius (touchRadius);
 								if (highlightedDispenser != null && !highlightedDispenser.Complete ()) {
 										highlightedDispenser.Released ();
-										StackFeedback akDispenserFeedback = highlightedDispenser.gameObject.GetComponent<StackFeedback> ();
-										if (akDispenserFeedback != null) {
-												akDispenserFeedback.RespondToTouchCancelled ();
+										StackFeedback dispenserFeedback = highlightedDispenser.gameObject.GetComponent<StackFeedback> ();
+										if (dispenserFeedback != null) {
+												dispenserFeedback.RespondToTouchCancelled ();
 										}
 								}
 								touchDown = false;

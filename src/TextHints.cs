@@ -249,9 +249,9 @@ public class TextHints : MonoBehaviour
 		bool DoesCurrentLevelHaveHint ()
 		{
 				// dont check 'hasDB' here as the our GetCurrentHint method checks it anyway.
-				string currentLevel = GetCurrentHint ();
+				string currentHint = GetCurrentHint ();
 				// Blank or whitespace-only hints count as no hint.
-				return (currentLevel != null) && currentLevel.Trim ().Length > 0;
+				return (currentHint != null) && currentHint.Trim ().Length > 0;
 		}
 		
 		int GetIndexOfSpriteTextHintIndex (int index)
