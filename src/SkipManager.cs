@@ -45,8 +45,9 @@ public class SkipManager : MonoBehaviour
 		currentAmount++;
 		UnityEngine.Debug.Log(currentAmount+"");
 		
-		// Only the exact third count shows the notice; later counts stay silent until ResetAmount.
-		if(currentAmount == 3)
+		// Only the count that reaches showHintTime shows the notice; later counts stay silent until
+		// ResetAmount.
+		if(currentAmount == showHintTime)
 		{
 			ShowNotice.ShowNoticeOfInfo(Strings.CanSkipLevelUseGold, 1);
 		}
