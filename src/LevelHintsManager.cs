@@ -203,8 +203,7 @@ public class LevelHintsManager : MonoBehaviour
 		// Keeps buying until one hint past the current move count is shown or a purchase fails.
 		while(successMoveInTheLevel >= currentHintIndex)
 		{
-			bool suc = ShowNextHint();
-			if(!suc)
+			if(!ShowNextHint())
 			{
 				break;
 			}

@@ -9,12 +9,12 @@ using UnityEditor;
 public class LevelSequenceColors : MonoBehaviour
 {
 	// Variables
-	public LevelSequenceColors.SequenceColor[] sequenceColors;
+	public SequenceColor[] sequenceColors;
 	
 	public Texture2D defaultEdgeHighlightTexture;
 	
 	// Methods
-	public LevelSequenceColors.SequenceColor GetSequenceColor(LevelSequence seq)
+	public SequenceColor GetSequenceColor(LevelSequence seq)
 	{
 		for (int i = 0; i < this.sequenceColors.Length; i++)
 		{

@@ -181,6 +181,6 @@ public class LevelTransition : MonoBehaviour
 	
 	protected void Start()
 	{
-		childWidgets = base.GetComponentsInChildren<UIWidget>();
+		childWidgets = GetComponentsInChildren<UIWidget>();
 	}
 }

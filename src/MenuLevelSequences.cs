@@ -110,9 +110,7 @@ public class MenuLevelSequences : MonoBehaviour {
 	#region Level progress text
 
 	public string GetCurrentPackName(){
-		string s=LevelSequenceController.controller.CurrentLevelSequence.Name;
-		
-		return s;
+		return LevelSequenceController.controller.CurrentLevelSequence.Name;
 	}
 		
 	public string GetLevelNumberForCurrentLevel()

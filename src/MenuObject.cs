@@ -65,15 +65,15 @@ public class MenuObject : MonoBehaviour
             }
                 break;
 			case Type.TitleScreen:
-                if (MenuObject.isFirstBoot)
+                if (isFirstBoot)
                 {
-                    if (MenuObject.firstBootToTitleScreenEvent != null)
+                    if (firstBootToTitleScreenEvent != null)
                     {
-                        MenuObject.firstBootToTitleScreenEvent();
+                        firstBootToTitleScreenEvent();
                     }
                     // Cleared even when nobody is subscribed, so a later subscriber never receives
                     // the event.
-                    MenuObject.isFirstBoot = false;
+                    isFirstBoot = false;
                 }
 				break;
 			case Type.LevelSelect:

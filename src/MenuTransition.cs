@@ -78,6 +78,6 @@ public class MenuTransition : MonoBehaviour
 	
 	protected void Start()
 	{
-		childWidgets = base.GetComponentsInChildren<UIWidget>();
+		childWidgets = GetComponentsInChildren<UIWidget>();
 	}
 }

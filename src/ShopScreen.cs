@@ -143,7 +143,6 @@ public class ShopScreen : MonoBehaviour {
                 return;
             }
         }
-        return;
     }
     #endregion
 
