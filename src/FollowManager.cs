@@ -14,9 +14,7 @@ public class FollowManager : MonoBehaviour {
 		// The first label is marked changed so its size is recalculated before the labels after it
 		// read it.
 		firstLabel.MarkAsChanged();
-		if(firstLabel.relativeSize.sqrMagnitude > 9999f * 9999f){
-			firstLabel.Equals(null);
-		}
+		Vector2 firstLabelSize = firstLabel.relativeSize;
 		// Labels update top to bottom because each one is placed relative to the label before it.
 		foreach(PutLabelAfterLabel label in labelsTopToBottom){
 			label.UpdateLayout();
