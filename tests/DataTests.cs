@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-public class FoundationTests
+public class DataTests
 {
 	[Fact]
 	public void UserDataKeepsProgressByLevelId()

@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, played through the start the way the commands do.
+/// One test for each thing the player does, played through the start the way the commands do.
 /// </summary>
-public class JobTests
+public class StartPlayTests
 {
 	[Fact]
 	public void StartUpLoadsTheScenesFillsTheCacheAndOpensTheTitle()
@@ -51,7 +51,7 @@ public class JobTests
 	}
 }
 
-public class PlayJobTests
+public class BoardPlayTests
 {
 	[Fact]
 	public void SwipesLayStacksAWrongOneReplaysItsPathAndTheLastCompletesTheLevel()
@@ -110,7 +110,7 @@ public class PlayJobTests
 	}
 }
 
-public class LevelFlowJobTests
+public class LevelFlowPlayTests
 {
 	[Fact]
 	public void FinishingTheFirstPackEarnsGoldReturnsToItsLevelsAndOffersUnlockAll()
@@ -157,7 +157,7 @@ public class LevelFlowJobTests
 	}
 }
 
-public class GoldJobTests
+public class GoldPlayTests
 {
 	[Fact]
 	public void HintStepsAreBoughtWithGoldAndWithoutItANoticeShows()
@@ -194,7 +194,7 @@ public class GoldJobTests
 	}
 }
 
-public class StoreJobTests
+public class StorePlayTests
 {
 	[Fact]
 	public void TheShopPaysThroughEgameAndGoesBackToTheLevel()
@@ -255,7 +255,7 @@ public class StoreJobTests
 	}
 }
 
-public class DeviceJobTests
+public class DevicePlayTests
 {
 	[Fact]
 	public void MuteMenuSoundsAndMusic()
@@ -325,7 +325,7 @@ public class DeviceJobTests
 	}
 }
 
-public class ScreenJobTests
+public class ScreenPlayTests
 {
 	[Fact]
 	public void PacksShowTheirBadgeAndLockAndKeepTheirScrollAcrossVisits()
@@ -404,7 +404,7 @@ public class ScreenJobTests
 	}
 }
 
-public class DisplayJobTests
+public class DisplayPlayTests
 {
 	[Fact]
 	public void LayoutHelpersPlaceLabelsAndDropWhatTheScreenOrPlatformCannotShow()
